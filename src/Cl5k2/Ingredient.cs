@@ -271,7 +271,7 @@ namespace Cl5k2
 
             int nSendSize = 0;
             int nTotalLength = 0;
-            string strNation = Zaldetor.VERSION.GetNation(strSoftwareVersion);
+            int nNation = Zaldetor.VERSION.GetNation(strSoftwareVersion);
             int nDataVer = Zaldetor.VERSION.GetIntDataVer(strSoftwareVersion);
             int nMainVer = Zaldetor.VERSION.GetIntMainVer(strSoftwareVersion);
 
@@ -337,7 +337,7 @@ namespace Cl5k2
 
             int nSendSize = 0;
             int nTotalLength = 0;
-            string strNation = Zaldetor.VERSION.GetNation(strSoftwareVersion);
+            int nNation = Zaldetor.VERSION.GetNation(strSoftwareVersion);
             int nDataVer = Zaldetor.VERSION.GetIntDataVer(strSoftwareVersion);
             int nMainVer = Zaldetor.VERSION.GetIntMainVer(strSoftwareVersion);
 
@@ -446,7 +446,7 @@ namespace Cl5k2
             int nSendSize = 0;              // Data Length 단위
             int nDataLength = 0;
             int nStep = 0;
-            string strNation = Zaldetor.VERSION.GetNation(strSoftwareVersion);
+            int nNation = Zaldetor.VERSION.GetNation(strSoftwareVersion);
             int nDataVer = Zaldetor.VERSION.GetIntDataVer(strSoftwareVersion);
             int nMainVer = Zaldetor.VERSION.GetIntMainVer(strSoftwareVersion);
 

@@ -191,9 +191,9 @@ namespace Cl5k2
             // followed by that many raw bytes. For department (id 1, 'W', 2 bytes) the tag is
             // "F=01.57,2:".
             p = 1; size = 2;
-            // The char argument is boxed and formatted by its character code, so 'W' becomes "57",
-            // 'L' "4C", 'B' "42", 'M' "4D" and 'S' "53".
-            strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+            // The type letter is passed as its character code, so 'W' becomes "57", 'L' "4C",
+            // 'B' "42", 'M' "4D" and 'S' "53".
+            strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
             btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
             Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
             i += btBuffer.Length;
@@ -205,7 +205,7 @@ namespace Cl5k2
             // Department, PLU number and PLU type are always sent; every field after them goes out
             // only when the schema holds it and the user level allows it.
             p = 2; size = 4;
-            strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+            strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
             btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
             Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
             i += btBuffer.Length;
@@ -213,7 +213,7 @@ namespace Cl5k2
             i += size;
 
             p = 4; size = 1;
-            strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'M', size);
+            strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'M', size);
             btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
             Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
             i += btBuffer.Length;
@@ -230,7 +230,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -246,7 +246,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -262,7 +262,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -278,7 +278,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -294,7 +294,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -310,7 +310,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -326,7 +326,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -342,7 +342,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -358,7 +358,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -374,7 +374,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -396,7 +396,7 @@ namespace Cl5k2
                     _info = PluSchema[p];
                     if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                     {
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -413,7 +413,7 @@ namespace Cl5k2
                     _info = PluSchema[p];
                     if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                     {
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -430,7 +430,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -451,7 +451,7 @@ namespace Cl5k2
                     _info = PluSchema[p];
                     if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                     {
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -468,7 +468,7 @@ namespace Cl5k2
                     _info = PluSchema[p];
                     if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                     {
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -485,7 +485,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -501,7 +501,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -517,7 +517,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -535,7 +535,7 @@ namespace Cl5k2
                 {
                     // This field is written with the type letter 'W' even though it is 4 bytes
                     // long; the byte count in the tag is what sets how many value bytes follow.
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -551,7 +551,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -567,7 +567,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -583,7 +583,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -599,7 +599,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -615,7 +615,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -631,7 +631,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -647,7 +647,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -663,7 +663,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -679,7 +679,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -695,7 +695,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -711,7 +711,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -727,7 +727,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -743,7 +743,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -759,7 +759,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -775,7 +775,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -791,7 +791,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -807,7 +807,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -823,7 +823,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -839,7 +839,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -855,7 +855,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -871,7 +871,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -887,7 +887,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -903,7 +903,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'L', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'L', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -922,7 +922,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'W', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'W', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -938,7 +938,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -954,7 +954,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -970,7 +970,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -986,7 +986,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1002,7 +1002,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1018,7 +1018,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1034,7 +1034,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1050,7 +1050,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1066,7 +1066,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1082,7 +1082,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1098,7 +1098,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1114,7 +1114,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1130,7 +1130,7 @@ namespace Cl5k2
                 _info = PluSchema[p];
                 if ((_info.nLevel > 0) && (_info.nLevel <= UserLevel))
                 {
-                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'B', size);
+                    strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'B', size);
                     btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                     Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                     i += btBuffer.Length;
@@ -1156,7 +1156,7 @@ namespace Cl5k2
                         // 54 bytes appear as "36"; the tag therefore grows to two digits for
                         // longer strings.
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1177,7 +1177,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strName2, nLanguage);
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1198,7 +1198,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strName3, nLanguage);
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1219,7 +1219,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strName4, nLanguage);
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1240,7 +1240,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strName5, nLanguage);
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1261,7 +1261,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strName6, nLanguage);
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1282,7 +1282,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strName7, nLanguage);
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1303,7 +1303,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strName8, nLanguage);
                         size = (btTemp.Length > 54) ? 54 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1324,7 +1324,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strBarcodeEx, nLanguage);
                         size = (btTemp.Length > 20) ? 20 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1347,7 +1347,7 @@ namespace Cl5k2
                         // Ingredient text may be up to 300 bytes, so its tag length can take three
                         // hex digits ("12C").
                         size = (btTemp.Length > 300) ? 300 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;
@@ -1368,7 +1368,7 @@ namespace Cl5k2
                     {
                         btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(data.strPictureFile, nLanguage);
                         size = (btTemp.Length > 50) ? 50 : btTemp.Length;
-                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, 'S', size);
+                        strTemp = string.Format("F={0:X2}.{1:X2},{2:X1}:", p, (int)'S', size);
                         btBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
                         Buffer.BlockCopy(btBuffer, 0, btName, i, btBuffer.Length);
                         i += btBuffer.Length;

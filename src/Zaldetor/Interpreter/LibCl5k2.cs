@@ -41,12 +41,11 @@ namespace Zaldetor.Interpreter
             byte[] sendBuffer = null;
 
             int nDataKind = 0;
-            // In this method the Ethernet branch casts to Server and any other kind is treated as
-            // a serial port, unlike InterpreteRecvData, which casts to Client and checks for
-            // serial explicitly.
+            // Any kind other than an Ethernet client is treated as a serial port, unlike
+            // InterpreteRecvData, which checks for serial explicitly.
             if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_ETHERNET_CLIENT)
             {
-                nDataKind = ((Zaldetor.Ethernet.Server)scaleConnect).WorkData;
+                nDataKind = ((Zaldetor.Ethernet.Client)scaleConnect).WorkData;
             }
             else
             {

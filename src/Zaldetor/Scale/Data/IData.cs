@@ -1,0 +1,6 @@
+namespace Zaldetor.Scale.Data
+{
+    public interface IData
+    {
+    }
+}
