@@ -1680,9 +1680,8 @@ namespace Cl5k2
             }
 
             nResult = RESULT_SUCCESS;
-            // A size of 9 passes this check, yet index 9 is still read; btRecvBuffer must
-            // therefore hold at least 10 bytes.
-            if (nRecvSize > 8)
+            // Index 9 is read only when it was received.
+            if (nRecvSize > 9)
             {
                 switch ((char)btRecvBuffer[9])
                 {
@@ -1848,11 +1847,10 @@ namespace Cl5k2
             // Index 0 is read before nRecvSize is checked, so an empty buffer throws here.
             if (btRecvBuffer[i].CompareTo((byte)CMD_START_CHAR) == 0)
             {
-                while (i < nRecvSize)
+                // i is advanced at the top of every pass, so the loop stops while i + 1 is still
+                // a received index.
+                while (i + 1 < nRecvSize)
                 {
-                    // i is advanced at the top of every pass, so the loop reads btRecvBuffer[i]
-                    // with i equal to nRecvSize on its last pass; the buffer must be longer than
-                    // the received size or that read throws.
                     i++;
 
                     if (n == 0 && btRecvBuffer[i] == Convert.ToByte('A'))
