@@ -308,7 +308,8 @@ namespace Cl5k2
 
         public byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
         {
-            byte[] btInfo = null;
+            // An ingredient text is addressed only by its number, so reading one is Make4Upload.
+            byte[] btInfo = Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
 
             return btInfo;
         }
@@ -371,7 +372,8 @@ namespace Cl5k2
 
         public byte[] Make4DeleteOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
         {
-            byte[] btInfo = null;
+            // Make4Delete already deletes one record by its number.
+            byte[] btInfo = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
 
             return btInfo;
         }
@@ -454,10 +456,10 @@ namespace Cl5k2
             // The first byte is read before any size check, so the buffer must not be empty.
             if (btRecvBuffer[nCurPosition] == 'W')
             {
-                while (nCurPosition < nRecvSize)
+                // The index is moved forward before the byte is read, so the leading 'W' is
+                // skipped and the loop stops while the next index is still received.
+                while (nCurPosition + 1 < nRecvSize)
                 {
-                    // The index is moved forward before the byte is read, so the leading 'W' is
-                    // skipped and a byte one past the last received byte can be read.
                     nCurPosition++;
                     if (nStep == 0)
                     {
@@ -585,9 +587,10 @@ namespace Cl5k2
 
                     if (nStep == 4)
                     {
-                        // 'R' ends the parse; another 'W' starts the next block, and the index is
-                        // moved back one because the loop moves it forward again first.
-                        if (btRecvBuffer[nCurPosition] == 'R')
+                        // The end of the received bytes or 'R' ends the parse; another 'W' starts
+                        // the next block, and the index is moved back one because the loop moves it
+                        // forward again first.
+                        if (nCurPosition >= nRecvSize || btRecvBuffer[nCurPosition] == 'R')
                         {
                             break;
                         }
