@@ -616,14 +616,16 @@ namespace Cl5k2
                 {
                     if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_ETHERNET_CLIENT)
                     {
-                        // The whole receive buffer is decoded, including any unused part after
-                        // RecvDataSize.
-                        strTemp = Zaldetor.Scale.Language.GetStringOfBuffer(((Zaldetor.Ethernet.Client)scaleConnect).m_arrRecvBuffer);
+                        btTempData = new byte[((Zaldetor.Ethernet.Client)scaleConnect).RecvDataSize];
+                        Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).m_arrRecvBuffer, 0, btTempData, 0, btTempData.Length);
+                        strTemp = Zaldetor.Scale.Language.GetStringOfBuffer(btTempData);
                         data.strName = strTemp;
                     }
                     else if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_SERIALPORT)
                     {
-                        strTemp = Zaldetor.Scale.Language.GetStringOfBuffer(((Zaldetor.Serial.Port)scaleConnect).m_arrRecvBuffer);
+                        btTempData = new byte[((Zaldetor.Serial.Port)scaleConnect).RecvDataSize];
+                        Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).m_arrRecvBuffer, 0, btTempData, 0, btTempData.Length);
+                        strTemp = Zaldetor.Scale.Language.GetStringOfBuffer(btTempData);
                         data.strName = strTemp;
                     }
 

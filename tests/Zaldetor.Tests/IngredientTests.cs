@@ -176,6 +176,21 @@ namespace Zaldetor.Tests
         }
 
         [Fact]
+        public void SecondReadOnOneConnectionGivesOnlyItsOwnText()
+        {
+            var scaleConnect = Client(CL5k2_SC_DATATYPE.CL5k2_SC_DATATYPE_UPLOAD);
+            int nResult = 0;
+            Recv(scaleConnect, "W31F01,0005L00C:X=FF:D=10.Water and pepper", ref nResult);
+            scaleConnect.RecvDataSize = 0;
+            scaleConnect.RecvCountInOneData = 0;
+
+            Ingredient data = Recv(scaleConnect, "W31F01,0006L00C:X=FF:D=03.Oil", ref nResult);
+
+            Assert.Equal("Oil", data.strName);
+            Assert.Equal((int)CL5k2_RESULT.CL5k2_RESULT_COMPLETE_DATA, nResult);
+        }
+
+        [Fact]
         public void ReadReplyNotStartingWithWGivesE97()
         {
             int nResult = 1;
