@@ -1715,7 +1715,7 @@ namespace Cl5k2
                 PluInfo.nPLU = 0;
             }
 
-            return (Zaldetor.Scale.Data.IData)PluInfo;
+            return PluInfo;
         }
         /// <summary>
         /// Reads the text after the data position up to LF as strName1, and takes the PLU number
@@ -1748,7 +1748,7 @@ namespace Cl5k2
             PluInfo.strName1 = pluno;
 
             nResult = RESULT_SUCCESS;
-            return (Zaldetor.Scale.Data.IData)PluInfo;
+            return PluInfo;
         }
 
         /// <summary>
@@ -1781,7 +1781,7 @@ namespace Cl5k2
             i = RecvHandler.GetDataPosition(btRecvBuffer, nRecvSize);
             if (i < nRecvSize)
             {
-                if (btRecvBuffer[i] != (byte)'E')
+                if (btRecvBuffer[i] != 'E')
                 {
                     PluInfo.nDepart = 1;
                     PluInfo.nNo = 1;
@@ -1845,7 +1845,7 @@ namespace Cl5k2
             #endregion
 
             // Index 0 is read before nRecvSize is checked, so an empty buffer throws here.
-            if (btRecvBuffer[i].CompareTo((byte)CMD_START_CHAR) == 0)
+            if (btRecvBuffer[i] == CMD_START_CHAR)
             {
                 // i is advanced at the top of every pass, so the loop stops while i + 1 is still
                 // a received index.
@@ -1853,7 +1853,7 @@ namespace Cl5k2
                 {
                     i++;
 
-                    if (n == 0 && btRecvBuffer[i] == Convert.ToByte('A'))
+                    if (n == 0 && btRecvBuffer[i] == 'A')
                     {
                         i++;
                         btData = new byte[5];
@@ -1866,7 +1866,7 @@ namespace Cl5k2
 
                     }
 
-                    if (n == 1 && btRecvBuffer[i] == Convert.ToByte('L'))
+                    if (n == 1 && btRecvBuffer[i] == 'L')
                     {
                         i++;
                         Array.Clear(btTmpLen2, 0, btTmpLen2.Length);
@@ -1878,7 +1878,7 @@ namespace Cl5k2
                         n++;
                     }
 
-                    if (n == 2 && btRecvBuffer[i] == Convert.ToByte('N') && btRecvBuffer[i + 1] == Convert.ToByte('='))
+                    if (n == 2 && btRecvBuffer[i] == 'N' && btRecvBuffer[i + 1] == '=')
                     {
                         i += 2;
                         Array.Clear(btTmpLen2, 0, btTmpLen2.Length);
@@ -1910,7 +1910,7 @@ namespace Cl5k2
                     {
                         if (y == 0)
                         {
-                            if (btRecvBuffer[i] == Convert.ToByte('F'))
+                            if (btRecvBuffer[i] == 'F')
                             {
                                 y++;
                             }
@@ -2345,7 +2345,7 @@ namespace Cl5k2
                 #endregion
                 #region Case 100 : FixWeight
                 case 100:
-                    clResult.nFixWeight = (System.UInt32)Zaldetor.LibConfig.GetInteager(nType, nSize, btValue);
+                    clResult.nFixWeight = (uint)Zaldetor.LibConfig.GetInteager(nType, nSize, btValue);
                     break;
                 #endregion
                 default:
