@@ -309,9 +309,7 @@ namespace Cl5k2
         public byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
         {
             // An ingredient text is addressed only by its number, so reading one is Make4Upload.
-            byte[] btInfo = Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
-
-            return btInfo;
+            return Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
         }
 
         public byte[] Make4Delete(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
@@ -373,9 +371,7 @@ namespace Cl5k2
         public byte[] Make4DeleteOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
         {
             // Make4Delete already deletes one record by its number.
-            byte[] btInfo = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
-
-            return btInfo;
+            return Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
         }
 
 
@@ -618,15 +614,13 @@ namespace Cl5k2
                     {
                         btTempData = new byte[((Zaldetor.Ethernet.Client)scaleConnect).RecvDataSize];
                         Buffer.BlockCopy(((Zaldetor.Ethernet.Client)scaleConnect).m_arrRecvBuffer, 0, btTempData, 0, btTempData.Length);
-                        strTemp = Zaldetor.Scale.Language.GetStringOfBuffer(btTempData);
-                        data.strName = strTemp;
+                        data.strName = Zaldetor.Scale.Language.GetStringOfBuffer(btTempData);
                     }
                     else if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_SERIALPORT)
                     {
                         btTempData = new byte[((Zaldetor.Serial.Port)scaleConnect).RecvDataSize];
                         Buffer.BlockCopy(((Zaldetor.Serial.Port)scaleConnect).m_arrRecvBuffer, 0, btTempData, 0, btTempData.Length);
-                        strTemp = Zaldetor.Scale.Language.GetStringOfBuffer(btTempData);
-                        data.strName = strTemp;
+                        data.strName = Zaldetor.Scale.Language.GetStringOfBuffer(btTempData);
                     }
 
                     nResult = (int)CL5k2_RESULT.CL5k2_RESULT_COMPLETE_DATA;

@@ -1831,7 +1831,6 @@ namespace Cl5k2
 
             #region Variable
             int i = 0;
-            int j = 0;
             int k;
             int l;
             int n = 0;
@@ -2004,8 +2003,7 @@ namespace Cl5k2
         private int SetField(int nCountry, int nId, int nType, int nSize, byte[] btValue, ref Zaldetor.Scale.Data.Structure.Plu clResult)
         {
             int nResult = RESULT_FAIL;
-            int nKey = nId;
-            switch (nKey)
+            switch (nId)
             {
                 #region Case 1 : nDept
                 case 1:
