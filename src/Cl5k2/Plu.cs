@@ -1692,7 +1692,7 @@ namespace Cl5k2
                         PluInfo.nPLU = 1;
                         PluInfo.strName1 = "C016:" + errorCode;
                         break;
-                    case '\n':
+                    case (char)LF:
                         PluInfo.nDepart = 1;
                         PluInfo.nNo = 1;
                         PluInfo.nPLU = 1;
