@@ -24,18 +24,18 @@ namespace Cl5k2
         {
             byte[] btSendBuffer = null;
 
-            int nDataKind = 0;
+            int nWorkType = 0;
             if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_ETHERNET_CLIENT)
             {
-                nDataKind = ((Zaldetor.Ethernet.Client)scaleConnect).WorkType;
+                nWorkType = ((Zaldetor.Ethernet.Client)scaleConnect).WorkType;
             }
             else if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_SERIALPORT)
             {
-                nDataKind = ((Zaldetor.Serial.Port)scaleConnect).WorkType;
+                nWorkType = ((Zaldetor.Serial.Port)scaleConnect).WorkType;
             }
-            // A connection that is neither an Ethernet client nor a serial port leaves nDataKind
+            // A connection that is neither an Ethernet client nor a serial port leaves nWorkType
             // at 0, which falls to the default case and returns null with nResult unchanged.
-            switch (nDataKind)
+            switch (nWorkType)
             {
                 case (int)CL5k2_Definition.CL5k2_SC_DATATYPE.CL5k2_SC_DATATYPE_DOWNLOAD:
                     btSendBuffer = Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
@@ -62,18 +62,18 @@ namespace Cl5k2
         public Zaldetor.Scale.Data.IData RecvPacket(int nLanguage, Zaldetor.IConnect scaleConnect, byte[] btRecvBuffer, int nRecvSize, ref int nResult)
         {
             Zaldetor.Scale.Data.IData recvData = null;
-            int nDataKind = 0;
+            int nWorkType = 0;
             if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_ETHERNET_CLIENT)
             {
-                nDataKind = ((Zaldetor.Ethernet.Client)scaleConnect).WorkType;
+                nWorkType = ((Zaldetor.Ethernet.Client)scaleConnect).WorkType;
             }
             else if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_SERIALPORT)
             {
-                nDataKind = ((Zaldetor.Serial.Port)scaleConnect).WorkType;
+                nWorkType = ((Zaldetor.Serial.Port)scaleConnect).WorkType;
             }
             // Download and DeleteOne replies share one parser because both only need the text
             // after the start marker and a check for an 'E' at the data position.
-            switch (nDataKind)
+            switch (nWorkType)
             {
                 case (int)CL5k2_Definition.CL5k2_SC_DATATYPE.CL5k2_SC_DATATYPE_DOWNLOAD:
                 case (int)CL5k2_Definition.CL5k2_SC_DATATYPE.CL5k2_SC_DATATYPE_DELETEONE:
@@ -253,19 +253,19 @@ namespace Cl5k2
 
             string strTemp = "";
             int nScaleModel = 0;
-            int nSendCountInOneData = 0;
+            int nRecvCountInOneData = 0;
             string strSoftwareVersion = "";
 
             if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_ETHERNET_CLIENT)
             {
                 nScaleModel = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetModel();
-                nSendCountInOneData = ((Zaldetor.Ethernet.Client)scaleConnect).RecvCountInOneData;
+                nRecvCountInOneData = ((Zaldetor.Ethernet.Client)scaleConnect).RecvCountInOneData;
                 strSoftwareVersion = ((Zaldetor.Ethernet.Client)scaleConnect).ScaleInfo.GetVersion();
             }
             else if (scaleConnect.GetKind() == (int)ZALDETOR_CONNECT_METHOD.CONNECT_METHOD_SERIALPORT)
             {
                 nScaleModel = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetModel();
-                nSendCountInOneData = ((Zaldetor.Serial.Port)scaleConnect).RecvCountInOneData;
+                nRecvCountInOneData = ((Zaldetor.Serial.Port)scaleConnect).RecvCountInOneData;
                 strSoftwareVersion = ((Zaldetor.Serial.Port)scaleConnect).ScaleInfo.GetVersion();
             }
 
@@ -282,7 +282,7 @@ namespace Cl5k2
                 return btInfo;
             }
 
-            strTemp = string.Format("R31F01,{0:X4}{1:X2}", data.nNo, nSendCountInOneData);
+            strTemp = string.Format("R31F01,{0:X4}{1:X2}", data.nNo, nRecvCountInOneData);
             btTempBuffer = Zaldetor.Scale.Language.GetBufferAsCodePage(strTemp, nLanguage);
 
             nSendSize = btTempBuffer.Length + 1; // +1 for '\n'
